@@ -67,7 +67,7 @@ namespace DDTLauncher
         public static string RandomKey(int ZoneID, string Username, string Password)
         {
             string text = "";
-            HttpWebRequest httpWebRequest = (HttpWebRequest) WebRequest.Create(string.Format("http://game-portal.example/login.aspx?zoneid={0}&username={1}&pwd={2}", ZoneID, HttpUtility.UrlEncode(Username), HttpUtility.UrlEncode(Password)));
+            HttpWebRequest httpWebRequest = (HttpWebRequest) WebRequest.Create(string.Format("http://game-portal.example/login.aspx?zoneid={0}&username={1}", ZoneID, HttpUtility.UrlEncode(Username)));
             string s = HttpUtility.UrlEncode("pwd") + "=" + HttpUtility.UrlEncode(Password);
             httpWebRequest.CookieContainer = cookieContainer;
             httpWebRequest.UserAgent = "KHTML";
@@ -78,9 +78,10 @@ namespace DDTLauncher
             httpWebRequest.Host = "game-portal.example";
             byte[] bytes = Encoding.UTF8.GetBytes(s);
             httpWebRequest.ContentLength = bytes.Length;
-            Stream requestStream = httpWebRequest.GetRequestStream();
-            requestStream.Write(bytes, 0, bytes.Length);
-            requestStream.Close();
+            using (Stream requestStream = httpWebRequest.GetRequestStream())
+            {
+                requestStream.Write(bytes, 0, bytes.Length);
+            }
             httpWebRequest.MaximumAutomaticRedirections = 1;
             httpWebRequest.AllowAutoRedirect = true;
             HttpWebResponse httpWebResponse = (HttpWebResponse) httpWebRequest.GetResponse();
@@ -98,6 +99,7 @@ namespace DDTLauncher
                 }
                 text = streamReader.ReadToEnd();
             }
+            httpWebResponse.Close();
             return text;
         }
     }

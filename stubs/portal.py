@@ -1,5 +1,5 @@
 # Stand-in for the game portal's login page (login.aspx): the launcher reaches it through http_proxy.
-# A POST with zoneid, username and a pwd that its form body repeats gets a new random key; all else gets 403.
+# A POST with zoneid and username in its URL and a pwd in its form body alone gets a new random key; all else gets 403.
 import http.server
 import secrets
 import sys
@@ -12,7 +12,7 @@ class Portal(http.server.BaseHTTPRequestHandler):
         query = urllib.parse.parse_qs(url.query)
         length = int(self.headers.get("Content-Length") or 0)
         form = urllib.parse.parse_qs(self.rfile.read(length).decode())
-        if url.path == "/login.aspx" and "zoneid" in query and "username" in query and "pwd" in query and form.get("pwd") == query["pwd"]:
+        if url.path == "/login.aspx" and "zoneid" in query and "username" in query and "pwd" not in query and "pwd" in form:
             self.answer(200, secrets.token_hex(16).encode())
         else:
             self.answer(403, b"")

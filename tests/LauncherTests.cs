@@ -1,6 +1,8 @@
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using DDTLauncher;
 using Xunit;
@@ -31,6 +33,9 @@ namespace DDTLauncher.Tests
             Process launcher = StartLauncher();
             Assert.True(launcher.WaitForExit(30000));
             Assert.Matches("^[0-9a-f]{32}$", launcher.StandardOutput.ReadToEnd());
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:8808");
+            Task logins = Task.Run(() => { for (int i = 0; i < 3; i++) ApplicationWeb.RandomKey(3, "alice", "s3cr&t"); });
+            Assert.True(logins.Wait(10000));
         }
 
         [Fact]
