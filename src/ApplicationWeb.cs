@@ -66,9 +66,9 @@ namespace DDTLauncher
 
         public static string RandomKey(int ZoneID, string Username, string Password)
         {
-            string text = "";
+            string key = "";
             HttpWebRequest httpWebRequest = (HttpWebRequest) WebRequest.Create(string.Format("http://game-portal.example/login.aspx?zoneid={0}&username={1}", ZoneID, HttpUtility.UrlEncode(Username)));
-            string s = HttpUtility.UrlEncode("pwd") + "=" + HttpUtility.UrlEncode(Password);
+            string postData = HttpUtility.UrlEncode("pwd") + "=" + HttpUtility.UrlEncode(Password);
             httpWebRequest.CookieContainer = cookieContainer;
             httpWebRequest.UserAgent = "KHTML";
             httpWebRequest.Method = "POST";
@@ -76,7 +76,7 @@ namespace DDTLauncher
             httpWebRequest.Headers.Add("Cache-Control: no-cache");
             httpWebRequest.ContentType = "application/x-www-form-urlencoded";
             httpWebRequest.Host = "game-portal.example";
-            byte[] bytes = Encoding.UTF8.GetBytes(s);
+            byte[] bytes = Encoding.UTF8.GetBytes(postData);
             httpWebRequest.ContentLength = bytes.Length;
             using (Stream requestStream = httpWebRequest.GetRequestStream())
             {
@@ -97,10 +97,10 @@ namespace DDTLauncher
                 {
                     streamReader = new StreamReader(responseStream, Encoding.GetEncoding(httpWebResponse.CharacterSet));
                 }
-                text = streamReader.ReadToEnd();
+                key = streamReader.ReadToEnd();
             }
             httpWebResponse.Close();
-            return text;
+            return key;
         }
     }
 }
